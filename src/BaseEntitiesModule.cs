@@ -10,6 +10,7 @@ using Lordetro.Em2s.Application.Entities.Templating;
 using Lordetro.Em2s.Application.Publication;
 using Lordetro.Em2s.Application.Reporting.Dynamic;
 using Lordetro.Em2s.Configuration.Services;
+using Microsoft.Extensions.DependencyInjection;
 
 
 namespace Lordetro.Em2s.Application.Entities
@@ -26,6 +27,8 @@ namespace Lordetro.Em2s.Application.Entities
 		protected override void OnInitialize(RuntimeInitializationContext context)
 		{
 			base.OnInitialize(context);
+
+			context.Services.AddScoped<IStandardQuantityService, StandardQuantityService>();
 
 			// Every type that is configured, given attached properties, or used as a report filter
 			// must be registered here. An unregistered type is not part of the configurator.
@@ -103,7 +106,7 @@ namespace Lordetro.Em2s.Application.Entities
 			context.ApplicationBuilder.RegisterIconCssClass<OrganizationalEntity>("fas fa-sitemap");
 			context.ApplicationBuilder.RegisterIconCssClass<Site>("fas fa-university");
 			context.ApplicationBuilder.RegisterIconCssClass<Dimension>("far fa-cube");
-			context.ApplicationBuilder.RegisterIconCssClass<Quantity>("far fa-thermometer-empty");
+			context.ApplicationBuilder.RegisterIconCssClass<FendaVia.Em2s.Quantity>("far fa-thermometer-empty");
 			context.ApplicationBuilder.RegisterIconCssClass<TimeSeriesFolder>("fa-regular fa-folder");
 		}
 	}

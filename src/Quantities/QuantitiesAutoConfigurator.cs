@@ -116,7 +116,7 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 	{
 		AddOrUpdateEntityByGuid(context: context,
 		                        entity: entity,
-		                        entityComparator: (e0, e1) => e0.Equal(compared: e1),
+		                        entityComparator: (e0, e1) => e0.Equal(e1),
 		                        entityUpdater: (e0, e1) => e0.Update(e1));
 	}
 
@@ -124,7 +124,7 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 	{
 		AddOrUpdateEntityByGuid(context: context,
 		                        entity: entity,
-		                        entityComparator: (e0, e1) => e0.Equal(compared: e1),
+		                        entityComparator: (e0, e1) => e0.Equal(e1),
 		                        entityUpdater: (e0, e1) => e0.Update(e1));
 	}
 
@@ -133,7 +133,7 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 	{
 		AddOrUpdateEntityByGuid(context: context,
 		                        entity: entity,
-		                        entityComparator: (e0, e1) => e0.Equal(compared: e1),
+		                        entityComparator: (e0, e1) => e0.Equal(e1),
 		                        entityUpdater: (e0, e1) => e0.Update(e1));
 	}
 

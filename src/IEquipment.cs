@@ -1,0 +1,10 @@
+using FendaVia.Em2s;
+
+namespace Lordetro.Em2s.Application.Entities;
+
+/// <summary>
+/// Equipment interface
+/// </summary>
+public interface IEquipment : IExternallyIdentifiedEntity, ILocalizableEntity
+{
+}
