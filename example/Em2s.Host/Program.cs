@@ -1,6 +1,9 @@
-// The start: loads the Entities module into the platform stand-in and prints what it registered.
+// The start: loads the Entities module into the platform stand-in, prints what it registered, runs the
+// quantities import of the two files named on the command line (by default those shipped with the module).
 using System.Reflection;
 using Em2s.Platform;
+using FendaVia.Em2s;
+using FendaVia.Em2s.Runtime;
 using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
 using Lordetro.Em2s.Application.Entities;
 using Lordetro.Em2s.Application.Hierarchy;
@@ -9,6 +12,11 @@ using Microsoft.Extensions.DependencyInjection;
 
 var host = new PlatformHost();
 host.Context.Services.AddSingleton(new HierarchyRootEntityRegistration(typeof(OrganizationalEntity)));
+host.Context.RegisterQuantitiesImport(options =>
+{
+    options.DimensionsFilePath = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "Dimensions.yml");
+    options.QuantitiesFilePath = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "Quantities.yml");
+});
 host.Start(new BaseEntitiesModule());
 
 var module = host.Modules[0];
@@ -21,3 +29,22 @@ Console.WriteLine("Icons:");
 var icons = (EntitiesIconCssClassContainer)host.Services.GetRequiredService<IEntitiesIconCssClassContainer>();
 foreach (var (type, cssClass) in icons.IconCssClasses)
     Console.WriteLine($"  {type.Name}: {cssClass}");
+
+for (var run = 1; run <= 2; run++)
+{
+    var (added, updated) = host.RunAutoConfiguration();
+    Console.WriteLine($"Auto-configuration run {run}: {added.Count} added, {updated.Count} updated");
+    foreach (var entity in added)
+        Console.WriteLine($"  added {entity.GetType().Name} {entity.Name}");
+    foreach (var entity in updated)
+        Console.WriteLine($"  updated {entity.GetType().Name} {entity.Name}");
+}
+
+Console.WriteLine("Standard quantities:");
+foreach (var quantity in host.ConfigurationVersion.GetAll<StandardQuantity>())
+{
+    var display = quantity.DisplayConfiguration;
+    Console.WriteLine($"  {quantity.Name} ({quantity.Type}): storage {quantity.Unit?.Name ?? "-"}, display {display.DisplayUnit?.Name ?? "-"}, " +
+                      $"{display.DecimalPlaces} decimal places" +
+                      (quantity.ValueNames.Count > 0 ? ", values " + string.Join("; ", quantity.ValueNames.Select(v => $"{v.Value}={v.Name}")) : ""));
+}

@@ -40,6 +40,8 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 
     private bool loaded;
 
+    private string? dimensionsFilePath;
+
     /// <summary>
     ///     Initializes a new instance of the <see cref="QuantitiesAutoConfigurator" /> class
     /// </summary>
@@ -182,6 +184,7 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 
     private void LoadDimensions(string dimensionsFilePath)
     {
+        this.dimensionsFilePath = dimensionsFilePath;
         LoadEntities<DimensionContentCollection>(filePath: dimensionsFilePath, builder: BuildDimensions,
                                                  errorMessage: string.Format(format: EntitiesResource.ErrorInDimensionFile,
                                                                              arg0: dimensionsFilePath));
@@ -267,14 +270,12 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
     {
         if (!ValidateUnit(content)) return;
 
-        // Scale and offset were checked by ValidateUnit, but with NumberStyles.Any, while this
-        // parse uses the default number style.
         var unit = new Unit(dimension: dimension,
                             name: content.Name,
                             mnemonic: string.Empty,
                             symbol: content.Symbol ?? string.Empty,
-                            scale: double.Parse(s: content.Scale, provider: CultureInfo.InvariantCulture),
-                            offset: double.Parse(s: content.Offset, provider: CultureInfo.InvariantCulture))
+                            scale: double.Parse(s: content.Scale, style: NumberStyles.Any, provider: CultureInfo.InvariantCulture),
+                            offset: double.Parse(s: content.Offset, style: NumberStyles.Any, provider: CultureInfo.InvariantCulture))
         {
 	        Id = Guid.Parse(content.Guid),
 	        DefaultUnit = content.ReferenceUnit,
@@ -308,13 +309,15 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
         // each import pass.
         if (quantity.DisplayUnit != null && !cachedUnit.Keys.Contains(quantity.DisplayUnit.ToLower()))
         {
-            logger.LogWarning(message: string.Format(format: EntitiesResource.UnknownUnit, arg0: quantity.DisplayUnit));
+            logger.LogWarning(message: string.Format(format: EntitiesResource.UnknownUnit, arg0: quantity.DisplayUnit,
+                                                     arg1: Path.GetFileNameWithoutExtension(dimensionsFilePath)));
             return false;
         }
 
         if (quantity.StorageUnit != null && !cachedUnit.Keys.Contains(quantity.StorageUnit.ToLower()))
         {
-            logger.LogWarning(message: string.Format(format: EntitiesResource.UnknownUnit, arg0: quantity.StorageUnit));
+            logger.LogWarning(message: string.Format(format: EntitiesResource.UnknownUnit, arg0: quantity.StorageUnit,
+                                                     arg1: Path.GetFileNameWithoutExtension(dimensionsFilePath)));
             return false;
         }
 
