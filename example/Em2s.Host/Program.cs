@@ -1,5 +1,6 @@
 // The start: loads the Entities module into the platform stand-in, prints what it registered, runs the
-// quantities import of the two files named on the command line (by default those shipped with the module).
+// quantities import of the two files named on the command line (by default those shipped with the module)
+// and prints the configuration tree.
 using System.Reflection;
 using Em2s.Platform;
 using FendaVia.Em2s;
@@ -8,6 +9,7 @@ using Lordetro.Em2s.Application.BuildingBlocks.Modularity;
 using Lordetro.Em2s.Application.Entities;
 using Lordetro.Em2s.Application.Hierarchy;
 using Lordetro.Em2s.Configuration.Services;
+using Lordetro.Em2s.Configuration.Services.ConfigurationTree;
 using Microsoft.Extensions.DependencyInjection;
 
 var host = new PlatformHost();
@@ -47,4 +49,20 @@ foreach (var quantity in host.ConfigurationVersion.GetAll<StandardQuantity>())
     Console.WriteLine($"  {quantity.Name} ({quantity.Type}): storage {quantity.Unit?.Name ?? "-"}, display {display.DisplayUnit?.Name ?? "-"}, " +
                       $"{display.DecimalPlaces} decimal places" +
                       (quantity.ValueNames.Count > 0 ? ", values " + string.Join("; ", quantity.ValueNames.Select(v => $"{v.Value}={v.Name}")) : ""));
+}
+
+Console.WriteLine("Configuration tree:");
+var tree = host.BuildConfigurationTree();
+PrintNodes(null, 1);
+
+void PrintNodes(ConfigurationTreeNode? parent, int depth)
+{
+    foreach (var node in tree.ChildrenOf(parent))
+    {
+        var types = node is EntityContainerNode { EntityTypes.Count: > 0 } container
+            ? " [" + string.Join(", ", container.EntityTypes.Select(t => t.Name)) + "]"
+            : "";
+        Console.WriteLine($"{new string(' ', depth * 2)}{node.DisplayName.Value}{types}");
+        PrintNodes(node, depth + 1);
+    }
 }

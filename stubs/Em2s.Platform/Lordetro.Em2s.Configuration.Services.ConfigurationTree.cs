@@ -60,14 +60,12 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
             if (entityType != null) node.EntityTypes.Add(entityType);
         }
 
-        public EntityContainerNodeBuilder WithEntityType(Type entityType)
-        {
-            node.EntityTypes.Add(entityType);
-            return this;
-        }
+        public EntityContainerNodeBuilder WithEntityType(Type entityType) => WithEntityTypes([entityType]);
 
+        /// <summary>Sets the node's entity types, replacing those it had.</summary>
         public EntityContainerNodeBuilder WithEntityTypes(IEnumerable<Type> entityTypes)
         {
+            node.EntityTypes.Clear();
             node.EntityTypes.AddRange(entityTypes);
             return this;
         }
