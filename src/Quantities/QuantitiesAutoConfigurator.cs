@@ -40,6 +40,7 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 
     private bool loaded;
 
+    // The dimensions file being imported, named in the warning for an unknown unit.
     private string? dimensionsFilePath;
 
     /// <summary>

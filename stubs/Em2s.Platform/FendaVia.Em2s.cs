@@ -197,7 +197,6 @@ public sealed class PropertyObjectValidationError
 public interface IEntityReference
 {
     bool IsEmbedded { get; }
-    Guid? Id { get; }
     Type Type { get; }
     EntityBase? Instance { get; set; }
 }

@@ -51,13 +51,33 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
         public static NodeContainerNodeBuilder Create() => new();
     }
 
-    public sealed class EntityContainerNodeBuilder
+    /// <summary>What both node builders set: name and display name.</summary>
+    public abstract class ConfigurationTreeNodeBuilder<TNode, TBuilder>
+        where TNode : ConfigurationTreeNode, new()
+        where TBuilder : ConfigurationTreeNodeBuilder<TNode, TBuilder>
     {
-        private readonly EntityContainerNode node = new();
+        protected TNode Node { get; } = new();
 
+        public TBuilder WithName(string name)
+        {
+            Node.Name = name;
+            return (TBuilder)this;
+        }
+
+        public TBuilder WithDisplayName(LocalizableString displayName)
+        {
+            Node.DisplayName = displayName;
+            return (TBuilder)this;
+        }
+
+        public TNode Build() => Node;
+    }
+
+    public sealed class EntityContainerNodeBuilder : ConfigurationTreeNodeBuilder<EntityContainerNode, EntityContainerNodeBuilder>
+    {
         public EntityContainerNodeBuilder(Type? entityType)
         {
-            if (entityType != null) node.EntityTypes.Add(entityType);
+            if (entityType != null) Node.EntityTypes.Add(entityType);
         }
 
         public EntityContainerNodeBuilder WithEntityType(Type entityType) => WithEntityTypes([entityType]);
@@ -65,73 +85,43 @@ namespace Lordetro.Em2s.Configuration.Services.ConfigurationTree
         /// <summary>Sets the node's entity types, replacing those it had.</summary>
         public EntityContainerNodeBuilder WithEntityTypes(IEnumerable<Type> entityTypes)
         {
-            node.EntityTypes.Clear();
-            node.EntityTypes.AddRange(entityTypes);
+            Node.EntityTypes.Clear();
+            Node.EntityTypes.AddRange(entityTypes);
             return this;
         }
 
         public EntityContainerNodeBuilder WithChildrenCommandIdentifier(string commandIdentifier)
         {
-            node.ChildrenCommandIdentifier = commandIdentifier;
-            return this;
-        }
-
-        public EntityContainerNodeBuilder WithName(string name)
-        {
-            node.Name = name;
-            return this;
-        }
-
-        public EntityContainerNodeBuilder WithDisplayName(LocalizableString displayName)
-        {
-            node.DisplayName = displayName;
+            Node.ChildrenCommandIdentifier = commandIdentifier;
             return this;
         }
 
         public EntityContainerNodeBuilder AllowEntityCreation(bool allow)
         {
-            node.AllowEntityCreation = allow;
+            Node.AllowEntityCreation = allow;
             return this;
         }
 
         public EntityContainerNodeBuilder AllowEntityDeletion(bool allow)
         {
-            node.AllowEntityDeletion = allow;
+            Node.AllowEntityDeletion = allow;
             return this;
         }
-
-        public EntityContainerNode Build() => node;
     }
 
-    public sealed class NodeContainerNodeBuilder
+    public sealed class NodeContainerNodeBuilder : ConfigurationTreeNodeBuilder<NodeContainerNode, NodeContainerNodeBuilder>
     {
-        private readonly NodeContainerNode node = new();
-
         public NodeContainerNodeBuilder WithId(Guid id)
         {
-            node.Id = id;
-            return this;
-        }
-
-        public NodeContainerNodeBuilder WithName(string name)
-        {
-            node.Name = name;
-            return this;
-        }
-
-        public NodeContainerNodeBuilder WithDisplayName(LocalizableString displayName)
-        {
-            node.DisplayName = displayName;
+            Node.Id = id;
             return this;
         }
 
         public NodeContainerNodeBuilder WithChildren(IEnumerable<ConfigurationTreeNode> children)
         {
-            node.Children.AddRange(children);
+            Node.Children.AddRange(children);
             return this;
         }
-
-        public NodeContainerNode Build() => node;
     }
 
     /// <summary>The types that may be children of one type in the hierarchy.</summary>

@@ -25,7 +25,7 @@ public class StartTests
              (typeof(Site), typeof(EntityTagsAttachedProperty)), (typeof(IEquipment), typeof(EntityTagsAttachedProperty))],
             configurator.AttachedProperties);
         Assert.Equal("QuantitiesAutoConfigurator", Assert.Single(configurator.AutoConfigurators).Name);
-        Assert.Equal(typeof(BaseEntitiesConfigurationTreeNodes).Assembly, Assert.Single(configurator.TreeBuilders).Assembly);
+        Assert.Equal("BaseEntitiesConfigurationTreeServiceBuilder", Assert.Single(configurator.TreeBuilders).Name);
         Assert.Equal(typeof(BaseEntitiesMassEditFormMetadataBuilder), Assert.Single(configurator.MassEditTableMetadataBuilders));
         Assert.Equal("BaseEntitiesFormMetadataBuilder", Assert.Single(configurator.FormMetadataBuilders).Name);
         Assert.Equal("BaseEntitiesPublicationWebServiceConfigurator",
