@@ -32,7 +32,7 @@ public sealed class PublicationWebService
     public IDictionary<string, object?>? Find(string resource, object id)
     {
         var published = resources[resource];
-        return published.ReturnType!.Render(published.Items().FirstOrDefault(item => Equals(published.Identifier!(item), id)));
+        return published.ReturnType!.Render(published.Lookup!(id));
     }
 }
 
@@ -51,7 +51,8 @@ public abstract class PublishedResource
 
     public TypeDescription? ReturnType { get; protected set; }
 
-    internal Func<object, object?>? Identifier { get; set; }
+    /// <summary>Finds an item by id in the identifiable data source.</summary>
+    internal Func<object, object?>? Lookup { get; set; }
 
     internal abstract IEnumerable<object> Items();
 }
@@ -59,7 +60,7 @@ public abstract class PublishedResource
 /// <summary>Publishes entities of type <typeparamref name="T"/>.</summary>
 public sealed class PublishedResourceBuilder<T> : PublishedResource where T : EntityBase
 {
-    private PublicationEntityDataSource<T> dataSource;
+    private readonly PublicationEntityDataSource<T> dataSource;
 
     internal PublishedResourceBuilder(string name, PublicationEntityDataSource<T> dataSource) : base(name) =>
         this.dataSource = dataSource;
@@ -73,9 +74,8 @@ public sealed class PublishedResourceBuilder<T> : PublishedResource where T : En
     public PublishedResourceBuilder<T> WithIdentifiableDataSource<TId>(PublicationEntityDataSource<T> identifiableDataSource,
         string identifierName, Func<T, TId> identifier, Action<IdentifiableDataSourceOptions> options)
     {
-        dataSource = identifiableDataSource;
         IdentifierName = identifierName;
-        Identifier = item => identifier((T)item);
+        Lookup = id => identifiableDataSource.GetItems().FirstOrDefault(item => Equals(identifier(item), id));
         IdentifiableOptions = new IdentifiableDataSourceOptions();
         options(IdentifiableOptions);
         return this;

@@ -55,7 +55,6 @@ public sealed class PlatformHost
         var collection = Context.Services;
         collection.AddLogging();
         collection.AddSingleton<IRootServiceProvider>(provider => new RootServiceProvider(provider));
-        collection.AddSingleton(ConfigurationVersion);
         collection.AddSingleton<IEntityStore>(ConfigurationVersion);
         collection.AddSingleton<IAutoConfigurationVersionContext>(ConfigurationVersion);
         collection.AddSingleton<IModelMetadata>(new ModelMetadata(Configurator.Objects));
