@@ -1,6 +1,6 @@
 // The start: loads the Entities module into the platform stand-in, prints what it registered, runs the
-// quantities import of the two files named on the command line (by default those shipped with the module)
-// and prints the configuration tree.
+// quantities import of the two files named on the command line (by default those shipped with the module),
+// logging its warnings and errors to the console, and prints the configuration tree.
 using System.Reflection;
 using Em2s.Platform;
 using FendaVia.Em2s;
@@ -11,8 +11,10 @@ using Lordetro.Em2s.Application.Hierarchy;
 using Lordetro.Em2s.Configuration.Services;
 using Lordetro.Em2s.Configuration.Services.ConfigurationTree;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
 
 var host = new PlatformHost();
+host.Context.Services.AddLogging(logging => logging.AddSimpleConsole());
 host.Context.Services.AddSingleton(new HierarchyRootEntityRegistration(typeof(OrganizationalEntity)));
 host.Context.RegisterQuantitiesImport(options =>
 {
