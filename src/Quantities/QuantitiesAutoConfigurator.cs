@@ -40,7 +40,8 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 
     private bool loaded;
 
-    // The dimensions file being imported, named in the warning for an unknown unit.
+    // The dimensions file of the option whose quantities are being imported, named in the warning
+    // for an unknown unit.
     private string? dimensionsFilePath;
 
     /// <summary>
@@ -62,11 +63,16 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
         // Files are read only on the first call; later calls reuse the cached entities.
         if (!loaded)
         {
+            // Dimensions, which carry their units, load from every option before any quantities,
+            // because quantities look up their display and storage units in the unit cache.
             foreach (var importOption in quantitiesImportOptions)
             {
-                // Dimensions, which carry their units, load before quantities, because quantities
-                // look up their display and storage units in the unit cache.
                 LoadDimensions(importOption.DimensionsFilePath);
+            }
+
+            foreach (var importOption in quantitiesImportOptions)
+            {
+                dimensionsFilePath = importOption.DimensionsFilePath;
                 LoadStandardQuantities(importOption.QuantitiesFilePath);
             }
 
@@ -185,7 +191,6 @@ internal class QuantitiesAutoConfigurator : IConfigurationVersionAutoConfigurato
 
     private void LoadDimensions(string dimensionsFilePath)
     {
-        this.dimensionsFilePath = dimensionsFilePath;
         LoadEntities<DimensionContentCollection>(filePath: dimensionsFilePath, builder: BuildDimensions,
                                                  errorMessage: string.Format(format: EntitiesResource.ErrorInDimensionFile,
                                                                              arg0: dimensionsFilePath));

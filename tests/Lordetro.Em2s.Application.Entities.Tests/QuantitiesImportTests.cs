@@ -1,4 +1,5 @@
 using FendaVia.Em2s;
+using FendaVia.Em2s.Runtime;
 
 namespace Lordetro.Em2s.Application.Entities.Tests;
 
@@ -85,6 +86,21 @@ public class QuantitiesImportTests
         Assert.Equal(["Temperature"], added.OfType<StandardQuantity>().Select(q => q.Name));
         var rankine = added.OfType<Unit>().Single(u => u.Name == "Rankine");
         Assert.Equal((1000d, -273.15), (rankine.Scale, rankine.Offset));
+    }
+
+    [Fact]
+    public void AQuantityMayUseAUnitOfALaterImportsDimensionsFile()
+    {
+        var quantities = Hosts.WriteFile("Quantities:\n" + Quantity("Temperature", "0b8e5d30-7a4c-4f19-8e62-5d3c2b1a0f01", "Kelvin"));
+        var host = Hosts.Start(host =>
+        {
+            host.Context.RegisterQuantitiesImport(options => options.QuantitiesFilePath = quantities);
+            host.Context.RegisterQuantitiesImport(options => options.DimensionsFilePath = Hosts.WriteFile(Temperature));
+        });
+
+        var (added, _) = host.RunAutoConfiguration();
+
+        Assert.Equal("Kelvin", added.OfType<StandardQuantity>().Single().Unit!.Name);
     }
 
     [Fact]

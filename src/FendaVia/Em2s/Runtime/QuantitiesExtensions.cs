@@ -127,7 +127,9 @@ namespace FendaVia.Em2s.Runtime
 		internal static bool Equal(this QuantityDisplayConfiguration? displayConfigurationInRepository,
 			QuantityDisplayConfiguration? displayConfiguration)
 		{
-			return displayConfigurationInRepository is not null && displayConfiguration is not null;
+			// As with value names, a configuration in the repository is kept by Update, so only a
+			// missing one that the import would fill counts as a difference.
+			return displayConfigurationInRepository is not null || displayConfiguration is null;
 		}
 
 		/// <summary>
